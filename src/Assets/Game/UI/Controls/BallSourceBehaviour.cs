@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using Assets.Game.Contracts;
+using Assets.Game.Enums;
+using Assets.Game.Helpers;
+using Assets.Game.Models;
+using Assets.Game.Tools;
+using Assets.Game.UI;
+using Assets.Game.UI.Frames.GameFrames;
+using Assets.Game.UI.Particles;
+using Assets.Game.UI.Tests;
+using UnityEngine;
+using Assets.Game.Geometry;
+using Assets.Game.Loaders.Map.Controls;
+
+namespace Assets.Game.UI.Controls
+{
+	public class BallSourceBehaviour : MonoBehaviour
+	{
+		private void OnTriggerEnter2D (Collider2D collider)
+		{
+            if (TestAutoLevelFrame.IsDisableEndGame)
+                return;
+
+			int id;
+			if (!int.TryParse (collider.name, out id))
+				return;
+
+			// Collider names are ball ids; non-numeric names are ignored.
+			var ball = BallCollection.Balls [id];
+
+            // The game ends only when a non-queue ball connected to at least 15 joints reaches
+            // this trigger.
+            if (ball.IsFromQueue || ball.Joints.GetAllJointCount(new List<JointCollection>(), 15) < 15)
+		        return;
+
+		    bool isWin = BallCollection.IsGameEmpty(BallCollection.GetGameTypes());
+		    // EndGame receives true for a loss, which is any case where balls remain.
+		    BallContainer.Instanse.EndGame(!isWin);
+		}
+	}
+}

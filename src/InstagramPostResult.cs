@@ -1,0 +1,11 @@
+public enum InstagramPostResult
+{
+	/// <summary>
+	/// RESULT_OK is 0, so a default value reads as success.
+	/// </summary>
+	RESULT_OK = 0,
+	NO_APPLICATION_INSTALLED = 1,
+	USER_CANCELLED = 2,
+	SYSTEM_VERSION_ERROR = 3,
+	INTERNAL_EXCEPTION = 4
+}
