@@ -731,11 +731,11 @@ public class BallContainer : MonoBehaviour
         return CreateBall(pos, _tr, state, specState, types, index);
     }
 
-    public Ball CreateBall(Vector3 pos, Transform parent, BallState state, SpecState specState, int[] types, int index, bool isForceDark = false)
+    public Ball CreateBall(Vector3 pos, Transform parent, BallState state, SpecState specState = SpecState.Simple, int[] types = null, int index = 0, bool isPress = false)
     {
 	    var ballId = 0;
 
-	    if (isForceDark)
+	    if (isPress)
 	        ballId = 7;
 	    else
 	    {

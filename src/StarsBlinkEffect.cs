@@ -1,22 +1,18 @@
 using System;
 using System.Collections;
-using System.Runtime.Remoting.Messaging;
 using Assets.Game.Enums;
-using Assets.Game.Geometry;
 using Assets.Game.Helpers;
-using Assets.Game.Loaders.Level.Base;
-using Assets.Game.Models;
 using Assets.Game.Quests.Controls;
 using Assets.Game.Tools;
 using Assets.Game.UI;
 using Assets.Game.UI.Frames;
 using UnityEngine;
-using Assets.Game.Score.Controls;
 using Assets.Game.UI.Animations.Base;
 using TMPro;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
+namespace Assets.Game.Contracts.Animations {
 public class StarsBlinkEffect : MonoBehaviour
 {
 	#region Паременты
@@ -152,7 +148,7 @@ public class StarsBlinkEffect : MonoBehaviour
         if (_result < 2)
             winType = WinType.C_GIVE_MORE;
         else if (_result == 2)
-            winType = Random.Range(0, 2) == 0 ? WinType.Perfect : WinType.Awesome;
+            winType = Random.Range(0, 2) == 0 ? WinType.C_DOING_GREAT : WinType.C_NOT_BAD;
         else //3
         {
             // Picks a random WinType value from 3 to 10 inclusive; Random.Range with ints excludes
@@ -194,4 +190,5 @@ public class StarsBlinkEffect : MonoBehaviour
 			StartCoroutine (DoAnimation ());
 	}
 	#endregion
+}
 }

@@ -4,7 +4,6 @@ using Assets.Game.Contracts.Serialize;
 using Assets.Game.Enums;
 using Assets.Game.Helpers;
 using Assets.Game.Machines;
-using Assets.Game.Presets;
 using Assets.Game.Tools;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Game.Enums;
-using Assets.Game.Levels;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

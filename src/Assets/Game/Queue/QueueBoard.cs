@@ -7,7 +7,7 @@ using Assets.Game.Enviroments;
 using Assets.Game.Machines;
 using Assets.Game.Quests;
 using Assets.Game.Tools;
-using Assets.Game.UI.Controls.BombButton;
+using static Assets.Game.UI.Controls.BombButton;
 using Assets.Game.UI.Frames;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Assets.Game.Enviroments.CameraShake;
+using static Assets.Game.Enviroments.CameraShake;
 using Assets.Game.Helpers;
 using Assets.Game.Tools;
 using TMPro;

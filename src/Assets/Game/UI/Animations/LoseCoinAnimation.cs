@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Game.Contracts;
-using Assets.Game.Dtos;
 
 namespace Assets.Game.UI.Animations
 {

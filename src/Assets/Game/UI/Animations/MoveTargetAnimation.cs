@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Game.Contracts;
-using Assets.Game.Dtos;
 using Assets.Game.UI.Animations.Base;
 
 namespace Assets.Game.UI.Animations

@@ -2,15 +2,10 @@ using System.Collections.Generic;
 using Assets.Game.Contracts;
 using Assets.Game.Enums;
 using Assets.Game.Helpers;
-using Assets.Game.Models;
 using Assets.Game.Tools;
 using Assets.Game.UI;
-using Assets.Game.UI.Frames.GameFrames;
-using Assets.Game.UI.Particles;
 using Assets.Game.UI.Tests;
 using UnityEngine;
-using Assets.Game.Geometry;
-using Assets.Game.Loaders.Map.Controls;
 
 namespace Assets.Game.UI.Controls
 {

@@ -1,4 +1,3 @@
-using Assets.Game.UI.Frames.GameFrames;
 using Assets.Game.Enums;
 using Assets.Game.Tools;
 using TMPro;

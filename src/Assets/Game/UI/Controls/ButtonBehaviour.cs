@@ -1,7 +1,6 @@
 using Assets.Game.Enums;
 using Assets.Game.Helpers;
 using Assets.Game.UI.Frames.Base;
-using Assets.Game.UI.Frames.GameFrames.MenuFrames;
 using UnityEngine;
 using UnityEngine.UI;
 

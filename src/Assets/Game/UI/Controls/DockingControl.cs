@@ -25,7 +25,7 @@ namespace Assets.Game.UI.Controls
         {
             if (_isDocked) return;
 
-            if (Type == DockingType.Nothing)
+            if (Type == DockingType.None)
             {
                 _isDocked = true;
                 return;

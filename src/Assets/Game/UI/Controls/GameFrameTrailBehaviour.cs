@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Game.Loaders.Map.Controls;
 using UnityEngine;
 
 namespace Assets.Game.UI.Controls

@@ -177,7 +177,7 @@ namespace Assets.Game.UI.Tests
       for (int i = 0; i < BallCollection.Balls.Length; i++)
       {
         Ball ball = BallCollection.Balls[i];
-        if (ball == null || ball.State == BallState.None)
+        if (ball == null || ball.State == BallState.Queue)
           continue;
 
         if (Vector2.Distance(Vector2.zero, ball.GetRbVelocity()) > 15)

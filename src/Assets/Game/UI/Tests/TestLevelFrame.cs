@@ -196,7 +196,7 @@ namespace Assets.Game.UI.Tests
       for (int i = 0; i < BallCollection.Balls.Length; i++)
       {
         Ball ball = BallCollection.Balls[i];
-        if (ball == null || ball.State == BallState.None)
+        if (ball == null || ball.State == BallState.Queue)
           continue;
         // Maps a world position to a grid cell. With BallSize 2, world x 0 gives (0+7)/2-0.4-0.25
         // = 2.85, column 3, the middle of seven; world y 0 gives 0.1*2-0.5 = -0.3, row 0.

@@ -1,0 +1,79 @@
+using Assets.Game.Contracts.Serialize;
+using Assets.Game.Enums;
+
+namespace Assets.Game.Contracts
+{
+    /// <summary>
+    /// Seeded colour generator of one ball stream: the board (Game) or the queue (Queue). Its whole
+    /// state is the seed, the colour count and the number of draws made, so a loaded game replays
+    /// the draws and deals the same colours again.
+    /// </summary>
+    public class RandomBalls
+    {
+        /// <summary>
+        /// A colour comes at most this many times in a row.
+        /// </summary>
+        private const int MaxDublicateCount = 2;
+
+        private readonly int _seed;
+        private readonly BallState _state;
+        private readonly int _typeCount;
+        /// <summary>
+        /// The queue's generator carries a board generator of the same seed. The callers show no
+        /// draw that uses it, so it is only kept and saved with its owner.
+        /// </summary>
+        private readonly RandomBalls _gameRandom;
+        private readonly FixedRandom _random;
+        private int _nextCount;
+
+        public RandomBalls(int seed, BallState state, int typeCount, RandomBalls gameRandom)
+        {
+            _seed = seed;
+            _state = state;
+            _typeCount = typeCount;
+            _gameRandom = gameRandom;
+            _random = new FixedRandom(seed, MaxDublicateCount);
+        }
+
+        /// <summary>
+        /// A colour id in [0, typeCount); while the press is visible, one of the colours still on
+        /// the board. The neighbour types and the column index are accepted but not used: the
+        /// callers show no rule for them.
+        /// </summary>
+        public int NextTypeId(bool isPressVisible, int[] types, int index)
+        {
+            _nextCount++;
+            return _random.NextFromQueue(0, _typeCount, isPressVisible);
+        }
+
+        public RandomInfo Serialize()
+        {
+            return new RandomInfo
+            {
+                State = _state,
+                GameRandom = _gameRandom == null ? null : _gameRandom.Serialize(),
+                TypeCount = _typeCount,
+                Seed = _seed,
+                NextCount = _nextCount
+            };
+        }
+
+        /// <summary>
+        /// Rebuilds the generator and replays its NextCount draws. Draws made while the press was
+        /// visible took their colour from the board, which is not saved, so they are replayed as
+        /// plain draws and the sequence after them may differ from the one before saving.
+        /// </summary>
+        public static RandomBalls Deserialize(RandomInfo info)
+        {
+            var result = new RandomBalls(info.Seed, info.State, info.TypeCount,
+                info.GameRandom == null ? null : Deserialize(info.GameRandom));
+
+            for (int i = 0; i < info.NextCount; i++)
+            {
+                result.NextTypeId(false, null, 0);
+            }
+
+            return result;
+        }
+    }
+}
