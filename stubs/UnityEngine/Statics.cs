@@ -86,24 +86,25 @@ namespace UnityEngine
         }
     }
 
-    // Log lines go to standard error, apart from what the player prints.
+    // Log lines are printed as lines of their own; an exception's stack goes to standard error.
     public static class Debug
     {
         public static void Log(object message)
         {
-            Console.Error.WriteLine(message);
+            Console.WriteLine("log: " + message);
             Application.Log(Convert.ToString(message), "", LogType.Log);
         }
 
         public static void LogError(object message)
         {
-            Console.Error.WriteLine("error: " + message);
+            Console.WriteLine("log error: " + message);
             Application.Log(Convert.ToString(message), "", LogType.Error);
         }
 
         public static void LogException(Exception exception)
         {
-            Console.Error.WriteLine("exception: " + exception);
+            Console.WriteLine("log exception: " + exception.GetType().Name + ": " + exception.Message);
+            Console.Error.WriteLine(exception);
             Application.Log(exception.Message, exception.StackTrace, LogType.Exception);
         }
 
