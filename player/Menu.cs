@@ -375,7 +375,9 @@ namespace Player
             item.ExecuteButton = Button(go.transform, "ExecuteButton", null, item.OnExecuteClick);
             item.ExecuteText = Text(item.ExecuteButton.transform, "ExecuteText");
             item.CompleteButton = Button(go.transform, "CompleteButton", null, item.OnCompleteClick);
-            item.Potions = new[] { Image(go.transform, "Potion_0"), Image(go.transform, "Potion_1"), Image(go.transform, "Potion_2"), Image(go.transform, "Potion_3") };
+            item.Potions = new Image[7];
+            for (var i = 0; i < item.Potions.Length; i++)
+                item.Potions[i] = Image(go.transform, "Potion_" + i);
             return go;
         }
 

@@ -25,7 +25,20 @@ namespace UnityEngine.Events
         protected void InvokePersistent()
         {
             foreach (var call in _persistent.ToList())
+                Call(() => call());
+        }
+
+        // A listener that throws is logged and the others still run, as in Unity.
+        protected static void Call(Action call)
+        {
+            try
+            {
                 call();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         // A copy whose scene-wired listeners call the mapped targets (Instantiate).
@@ -51,7 +64,7 @@ namespace UnityEngine.Events
         {
             InvokePersistent();
             foreach (var call in _calls.ToList())
-                call();
+                Call(() => call());
         }
     }
 
@@ -67,7 +80,7 @@ namespace UnityEngine.Events
         {
             InvokePersistent();
             foreach (var call in _calls.ToList())
-                call(arg0);
+                Call(() => call(arg0));
         }
     }
 }
