@@ -239,7 +239,7 @@ namespace Player
             for (var i = 0; i < 3; i++)
             {
                 bonuses.PosesFrom[i] = Point(bonuses.transform, "Pose_" + i, 200, -280 + i * 90);
-                var go = Obj(bonuses.transform, names[i], false);
+                var go = Obj(bonuses.transform, names[i]);
                 var bomb = Add<BombButton>(go);
                 bomb.Type = types[i];
                 var image = Add<Image>(go);
@@ -371,10 +371,10 @@ namespace Player
             item.XpCountText = Text(go.transform, "XpCountText");
             item.QuestTitle = Text(go.transform, "QuestTitle");
             item.QuestText = Text(go.transform, "QuestText");
-            item.DoneText = Text(go.transform, "DoneText");
             item.ExecuteButton = Button(go.transform, "ExecuteButton", null, item.OnExecuteClick);
             item.ExecuteText = Text(item.ExecuteButton.transform, "ExecuteText");
             item.CompleteButton = Button(go.transform, "CompleteButton", null, item.OnCompleteClick);
+            item.DoneText = Text(item.CompleteButton.transform, "DoneText");
             item.Potions = new Image[7];
             for (var i = 0; i < item.Potions.Length; i++)
                 item.Potions[i] = Image(go.transform, "Potion_" + i);

@@ -11,8 +11,8 @@ namespace Assets.Game.Quests
     {
         public override SpecState GetPotionType()
         {
-            // Index 0 rewards SpecElectro; any other index rewards Multy.
-            return Index == 0? SpecState.SpecElectro : SpecState.Multy;
+            // Index 0 rewards Electro; any other index rewards Multy.
+            return Index == 0? SpecState.Electro : SpecState.Multy;
         }
 
         public override int CalcPoints()
