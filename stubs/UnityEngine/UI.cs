@@ -147,10 +147,14 @@ namespace UnityEngine.UI
             set { _onClick = value; }
         }
 
+        // A tap: as in Unity, the frame of the click sees the mouse let go (Input.GetMouseButtonUp).
         public void Press()
         {
             if (interactable && enabled && gameObject.activeInHierarchy)
+            {
+                Input.ReleaseMouse(0);
                 _onClick.Invoke();
+            }
         }
     }
 

@@ -189,7 +189,7 @@ namespace Assets.Game.Contracts
             for (int i = 0; i < Balls.Length; i++)
             {
                 var ball = Balls[i];
-                if (ball != null && ball.SpecState != SpecState.None && !ball.IsKinematic)
+                if (ball != null && ball.SpecState != SpecState.Simple && !ball.IsKinematic)
                 {
                     ball.State = BallState.Dead;
                 }
@@ -219,7 +219,7 @@ namespace Assets.Game.Contracts
             {
                 var ball = Balls[i];
                 // Multy and kinematic balls do not count.
-                if (ball != null && ball.SpecState != SpecState.None && ball.SpecState != SpecState.Multy && !ball.IsKinematic)
+                if (ball != null && ball.SpecState != SpecState.Simple && ball.SpecState != SpecState.Multy && !ball.IsKinematic)
                 {
                     return true;
                 }
@@ -235,7 +235,7 @@ namespace Assets.Game.Contracts
                 var ball = Balls[i];
                 // Unlike HasSpecBalls, kinematic balls are checked too; the tick sounds once per
                 // call, however many bombs there are.
-                if (ball != null && ball.SpecState != SpecState.None && ball.SpecState != SpecState.Multy)
+                if (ball != null && ball.SpecState != SpecState.Simple && ball.SpecState != SpecState.Multy)
                 {
                     Balls[i].CheckState();
                     isAny = true;

@@ -37,13 +37,40 @@ namespace Assets.Game.Contracts
 
         /// <summary>
         /// A colour id in [0, typeCount); while the press is visible, one of the colours still on
-        /// the board. The neighbour types and the column index are accepted but not used: the
-        /// callers show no rule for them.
+        /// the board. With types (BallContainer's row record while the starting rows are built),
+        /// the colour is none of types[index - 1], types[index] and types[index + 1]: the left
+        /// neighbour just placed in this row and the cells of the previous row at index and
+        /// index + 1, which a 6-ball row touches (a 7-ball row touches its index - 1 and index).
+        /// Starting rows then hold no group of three. The drawn colour moves on to the next one
+        /// allowed, so the draw is the same as a plain one and Deserialize replays it.
         /// </summary>
         public int NextTypeId(bool isPressVisible, int[] types, int index)
         {
             _nextCount++;
-            return _random.NextFromQueue(0, _typeCount, isPressVisible);
+            var result = _random.NextFromQueue(0, _typeCount, isPressVisible);
+            if (types == null)
+                return result;
+
+            for (int i = 0; i < _typeCount; i++)
+            {
+                var typeId = (result + i) % _typeCount;
+                if (!IsNeighbourType(types, index, typeId))
+                    return typeId;
+            }
+
+            // Every colour touches: the drawn one stays.
+            return result;
+        }
+
+        private static bool IsNeighbourType(int[] types, int index, int typeId)
+        {
+            for (int i = index - 1; i <= index + 1; i++)
+            {
+                if (i >= 0 && i < types.Length && types[i] == typeId)
+                    return true;
+            }
+
+            return false;
         }
 
         public RandomInfo Serialize()

@@ -44,7 +44,7 @@ public class DestroyBallMachine: MachineBase
         var ball = BallCollection.GetRandomBall();
         // Only plain live in-game balls with type id 6 or below may become special; after 30
         // failed draws it gives up and grants nothing.
-        while (ball == null || ball.State != BallState.Game || ball.IsKinematic || ball.SpecState != SpecState.None || ball.TypeId > 6)
+        while (ball == null || ball.State != BallState.Game || ball.IsKinematic || ball.SpecState != SpecState.Simple || ball.TypeId > 6)
         {
             ball = BallCollection.GetRandomBall();
             x++;
@@ -167,7 +167,7 @@ public class DestroyBallMachine: MachineBase
                 AudioHelper.PlaySound(SoundType.ElectroBoom); break;
         }
 
-        if (specState == SpecState.None)
+        if (specState == SpecState.Simple)
         {
             if (chainCount > 3)
             {

@@ -249,9 +249,9 @@ namespace Assets.Game.UI.Frames
 
         public void ShowShopFromGame()
         {
-            // Pushed here because ShowForm does not push the shop. Back then pops it and returns
-            // to whatever lies below.
-            _prevStack.Push((int)FrameTypes.ShopFrame);
+            // Pushed here because ShowForm does not push the game frame. Back then pops it and
+            // returns to the game.
+            _prevStack.Push((int)FrameTypes.GameFrame);
             ShopFrame f = ((ShopFrame)ShowForm(FrameTypes.ShopFrame));
             f.ShowShadow();
             // Must follow ShowForm, because OnShowForm has just switched to the UI camera.
