@@ -50,6 +50,14 @@ namespace Player
             return Add<Image>(parent, name, active);
         }
 
+        // An image with blank art of its own name, which `show` lists while it is enabled.
+        public static Image Picture(Transform parent, string name, bool active = true)
+        {
+            var image = Image(parent, name, active);
+            image.sprite = Sprite(name);
+            return image;
+        }
+
         /// <summary>
         /// A text; a translated one carries a TextMargin and is named after its key.
         /// </summary>

@@ -179,7 +179,7 @@ namespace Player
             locked.StarsCountText = Text(frame, "StarsCountText");
             var unblock = Button(frame, "UnblockButton", "Menu_Unblock");
             locked.UnlockButtonImage = unblock.GetComponent<Image>();
-            locked.UnLockImage = Image(frame, "UnLockImage");
+            locked.UnLockImage = Picture(frame, "UnLockImage");
             locked.ActiveButtonSprite = Sprite("ButtonActive");
             locked.DisabledButtonSprite = Sprite("ButtonDisabled");
             locked.ConnFrame = Obj(frame, "ConnFrame", false);
@@ -202,7 +202,7 @@ namespace Player
                 Add<Image>(tile);
                 var control = Add<LevelControl>(tile);
                 Add<Button>(tile).onClick.AddPersistentListener(control.OnItemClick);
-                Image(tile.transform, "Selected");
+                Picture(tile.transform, "Selected");
                 Image(tile.transform, "NotSelected");
                 for (var s = 0; s < 4; s++)
                     Text(Image(tile.transform, "Star_" + s).transform, "Level");
@@ -210,8 +210,8 @@ namespace Player
             var right = Button(frame, "RightButton");
             levels.RightImage = Image(right.transform, "RightImage");
             levels.LockButtonImage = right.GetComponent<Image>();
-            levels.LockImage = Image(right.transform, "LockImage");
-            levels.UnLockImage = Image(right.transform, "UnLockImage");
+            levels.LockImage = Picture(right.transform, "LockImage");
+            levels.UnLockImage = Picture(right.transform, "UnLockImage");
             levels.LockButtonSprite = Sprite("Lock");
             levels.UnLockButtonSprite = Sprite("UnLock");
             Button(frame, "LeftButton");
@@ -297,7 +297,7 @@ namespace Player
             Add<ShopFrame>(frame.gameObject);
             Text(frame, "Menu_Store", "Menu_Store", true);
             Text(frame, "ConnectionText");
-            Image(frame, "ShadowImg");
+            Picture(frame, "ShadowImg");
             var items = new[] { PurchaseType.disableads, PurchaseType.freebombs, PurchaseType.bombpack5 };
             var names = new[] { "DisableAdsButton", "FreeBombsButton", "BombPackButton" };
             for (var i = 0; i < items.Length; i++)
@@ -307,7 +307,7 @@ namespace Player
                 item.Type = items[i];
                 button.onClick.AddPersistentListener(item.OnButtonClick);
                 Text(button.transform, "Text");
-                Image(button.transform, "Sold");
+                Picture(button.transform, "Sold");
             }
             Button(frame, "MenuButton", "Menu_Menu");
             Button(frame, "BackButton", "Menu_Back");
@@ -377,7 +377,7 @@ namespace Player
             item.DoneText = Text(item.CompleteButton.transform, "DoneText");
             item.Potions = new Image[7];
             for (var i = 0; i < item.Potions.Length; i++)
-                item.Potions[i] = Image(go.transform, "Potion_" + i);
+                item.Potions[i] = Picture(go.transform, "Potion_" + i);
             return go;
         }
 

@@ -183,8 +183,17 @@ namespace Player
         {
             var parts = new List<string>();
             for (; t != null && t != (top ?? _scene); t = t.parent)
-                parts.Insert(0, t.name);
+                parts.Insert(0, NameOf(t));
             return string.Join("/", parts);
+        }
+
+        // A name that its siblings share gets its place among them, e.g. QuestItem(Clone)[1].
+        private static string NameOf(Transform t)
+        {
+            if (t.parent == null)
+                return t.name;
+            var same = t.parent.Cast<Transform>().Where(c => c.name == t.name).ToList();
+            return same.Count > 1 ? t.name + "[" + same.IndexOf(t) + "]" : t.name;
         }
 
         // The active one named so, or whose path ends so; the last in the hierarchy (drawn on top).
@@ -192,7 +201,7 @@ namespace Player
         {
             var found = GameObject.Roots.ToList()
                 .SelectMany(r => r.GetComponentsInChildren<T>())
-                .LastOrDefault(c => c.name == name || PathOf(c.transform).EndsWith("/" + name));
+                .LastOrDefault(c => c.name == name || ("/" + PathOf(c.transform)).EndsWith("/" + name));
             if (found == null)
                 throw new ArgumentException("no active " + typeof(T).Name.ToLower() + " " + name);
             return found;
@@ -207,6 +216,7 @@ namespace Player
             {
                 var lines = frame.GetComponentsInChildren<TMP_Text>().Where(x => x.enabled && !string.IsNullOrEmpty(x.text))
                     .Select(x => "  text " + PathOf(x.transform, frame) + ": " + x.text.Replace("\n", " / "))
+                    .Concat(frame.GetComponentsInChildren<Image>().Where(x => x.enabled && x.sprite != null).Select(x => "  image " + PathOf(x.transform, frame) + ": " + x.sprite.name))
                     .Concat(frame.GetComponentsInChildren<Slider>().Select(x => "  slider " + PathOf(x.transform, frame) + ": " + x.value.ToString("0.##", CultureInfo.InvariantCulture)))
                     .ToList();
                 var buttons = frame.GetComponentsInChildren<Button>().Select(b => PathOf(b.transform, frame)).ToList();

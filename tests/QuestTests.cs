@@ -17,6 +17,23 @@ namespace Tests
         }
 
         [Fact]
+        public void BombUsedInAWonLevelShowsOnItsQuestAndCompletingItGivesABombPack()
+        {
+            var prefs = PlayerProcess.NewPrefs();
+            File.WriteAllText(prefs, "bool IsFirstTutor false\n");
+
+            var output = PlayerProcess.Run("wait 4; click PlayButton; wait 1; click FireButton; wait 0.5; aim 240 300; wait 0.3; release; wait 3; "
+                + "click TestEndGameButton; wait 5; click QuestButton; wait 1; show; click CompleteButton; wait 0.5; "
+                + "click BackButton; wait 0.5; click ReplayButton; wait 1; show", prefs);
+
+            Assert.Contains("text Quests/QuestItem(Clone)[0]/QuestText: Use bombs: <color=#DB8D00>1</color> - 1", output);
+            // Completed first; a fire bomb used, then a pack of one of each.
+            Assert.Contains("buttons: Quests/QuestItem(Clone)[0]/CompleteButton, Quests/QuestItem(Clone)[1]/ExecuteButton,", output);
+            Assert.Contains("text Bonuses/FireButton/Count: 3", output);
+            Assert.Contains("text Bonuses/ElectroButton/Count: 4", output);
+        }
+
+        [Fact]
         public void DueGiftOpensOnTheMenuAndATapGrantsIt()
         {
             var prefs = PlayerProcess.NewPrefs();

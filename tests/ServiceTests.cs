@@ -30,7 +30,7 @@ namespace Tests
             {
                 var output = PlayerProcess.Run("wait 4; click CloudButton; choose " + name + "; wait 0.2; show; click QuestButton; wait 0.5; show");
 
-                Assert.Contains("Play Games: saved games: ", output);
+                Assert.Matches("Play Games: saved games: .*" + name, output);
                 Assert.Contains("text HeartsText: 2", output);
                 Assert.DoesNotContain("error", output);
                 Assert.Contains("text QuestScore/QuestLevelText: 2", output);
@@ -39,6 +39,21 @@ namespace Tests
             {
                 File.Delete(Path.Combine(AppContext.BaseDirectory, "SavedGames", name + ".sav"));
             }
+        }
+
+        [Fact]
+        public void RewardedVideoOnTheNoHeartsScreenGivesAHeartBack()
+        {
+            // Lost the last heart a moment ago (a lost level cannot yet be played to the end here).
+            var prefs = PlayerProcess.NewPrefs();
+            File.WriteAllText(prefs, "int CurrentHearts 0\nlong HeartsLossTime " + DateTime.Now.Ticks + "\n");
+
+            var output = PlayerProcess.Run("wait 4; show; click FreeHeartButton; wait 0.5; show", prefs);
+
+            Assert.Contains("frames: SplashFrame, HeartsLossFrame", output);
+            Assert.Contains("[ads] Vungle video shown and completed", output);
+            Assert.Contains("Analytics: event Ads Video Level 1 1", output);
+            Assert.Matches(@"frames: SplashFrame\r?\n(.*\r?\n)*  text HeartsText: 1", output);
         }
 
         // The last show so many seconds ago (Init reads it back), then a level begins.
