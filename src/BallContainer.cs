@@ -330,6 +330,7 @@ public class BallContainer : MonoBehaviour
         // level.
         var ballCountWithoutWall = CalcBallCount(level.BallCount, (MaxLineCount - level.Rows.Count) - diffIndex);
 
+        _maxBlackBallsCount = GamePrefs.GetCurrentBlackBallCount(GamePrefs.SelectedLevel);
         CalcAdditionalTemplates(level, levelIndex);
 
         if (_glassTemplates.Count > 0)
@@ -355,8 +356,6 @@ public class BallContainer : MonoBehaviour
         }
 
         CameraTr.position = new Vector3(0, 0, -100);
-
-        _maxBlackBallsCount = GamePrefs.GetCurrentBlackBallCount(GamePrefs.SelectedLevel);
 
         var scores = GamePrefs.GetLevelScore(levelIndex);
 
