@@ -28,6 +28,7 @@ namespace Assets.Game.UI.Frames
 		private void OnEnable()
 		{
 			_minDate = GamePrefs.GetTimeToHealthUp();
+			_isGiftTime = false;
 
 			// If the gift is due sooner, the countdown targets it, and reaching zero opens the
 			// gift popup instead of restoring hearts.
