@@ -238,6 +238,11 @@ namespace Player
             return ball.SpecState == SpecState.Simple || ball.SpecState == SpecState.None ? colour : colour + "+" + ball.SpecState;
         }
 
+        private static string Point(Vector3 p)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", p.x, p.y);
+        }
+
         private static void ShowGame()
         {
             var bar = BallContainer.Instanse.PointBar;
@@ -248,6 +253,15 @@ namespace Player
                 Console.WriteLine("  selected: " + (queue.SelectedBall == null ? "none" : Describe(queue.SelectedBall)) + (queue.IsBallReady ? " (ready)" : ""));
                 Console.WriteLine("  queue: " + string.Join(", ", queue._queue.Where(b => b != null).Select(Describe)));
             }
+            if (Board.Launcher != null)
+            {
+                var beam = Board.Launcher.GetComponentsInChildren<LineRenderer>().Where(l => l.Positions.Count == 2).ToList();
+                if (beam.Count > 0)
+                    Console.WriteLine("  beam: " + string.Join(" ", beam.Select(l => Point(l.Positions[0]) + " -> " + Point(l.Positions[1]))));
+            }
+            var digits = GameObject.Roots.ToList().SelectMany(r => r.GetComponentsInChildren<Assets.Game.Enviroments.Digit>()).Select(d => d.GetComponent<TextMeshPro>().text).ToList();
+            if (digits.Count > 0)
+                Console.WriteLine("  digits: " + string.Join(" ", digits));
             var onBoard = BallCollection.Balls.Where(b => b != null && b.gameObject.activeInHierarchy && b.State != BallState.Queue).ToList();
             Console.WriteLine("  board: " + onBoard.Count + " balls: " + string.Join(", ", onBoard
                 .GroupBy(b => b.State + " " + Describe(b))
