@@ -49,6 +49,18 @@ namespace Player
                     Menu.Build(_scene);
                     Board.Build(_scene, Menu.GameCamera, Menu.PointBar);
                     break;
+                case "autotest":
+                    Tools.BuildAutoTest(_scene);
+                    break;
+                case "begintest":
+                    Tools.BuildBeginTest(_scene);
+                    break;
+                case "editor":
+                    Tools.BuildEditor(_scene);
+                    break;
+                case "effects":
+                    Tools.BuildEffects(_scene);
+                    break;
                 default:
                     Console.WriteLine("error: unknown scene " + sceneName);
                     return 2;
@@ -212,10 +224,11 @@ namespace Player
             var system = _scene.FindChild("FrameCanvasSystem");
             var frames = system == null ? new List<Transform>() : system.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
             Console.WriteLine("frames: " + string.Join(", ", frames.Where(f => f.GetComponent<Assets.Game.UI.Frames.Base.FrameBase>() != null).Select(f => f.name)));
-            foreach (var frame in frames)
+            foreach (var frame in frames.Concat(new[] { Tools.Tool }.Where(t => t != null)))
             {
                 var lines = frame.GetComponentsInChildren<TMP_Text>().Where(x => x.enabled && !string.IsNullOrEmpty(x.text))
                     .Select(x => "  text " + PathOf(x.transform, frame) + ": " + x.text.Replace("\n", " / "))
+                    .Concat(frame.GetComponentsInChildren<InputField>().Select(x => "  input " + PathOf(x.transform, frame) + ": " + (x.text ?? "").Replace("\r\n", " / ")))
                     .Concat(frame.GetComponentsInChildren<Image>().Where(x => x.enabled && x.sprite != null).Select(x => "  image " + PathOf(x.transform, frame) + ": " + x.sprite.name))
                     .Concat(frame.GetComponentsInChildren<Slider>().Select(x => "  slider " + PathOf(x.transform, frame) + ": " + x.value.ToString("0.##", CultureInfo.InvariantCulture)))
                     .ToList();
@@ -228,8 +241,27 @@ namespace Player
             var sounds = GameObject.Roots.ToList().SelectMany(r => r.GetComponentsInChildren<AudioSource>()).Where(a => a.isPlaying).ToList();
             if (sounds.Count > 0)
                 Console.WriteLine("sounds: " + string.Join(", ", sounds.Select(a => a.clip.name + " " + a.volume.ToString("0.##", CultureInfo.InvariantCulture))));
-            if (BallContainer.Instanse != null && BallContainer.Instanse.IsGameBegin)
+            if (BallContainer.Instanse != null && (BallContainer.Instanse.IsGameBegin || Tools.Tool != null))
                 ShowGame();
+            if (Tools.Effects != null)
+                ShowEffects();
+        }
+
+        private static string Point3(Vector3 p)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:0.#},{1:0.#},{2:0.#}", p.x, p.y, p.z);
+        }
+
+        // The transform of each effect sample, the burnout of the turret's parts, the glow colour.
+        private static void ShowEffects()
+        {
+            Console.WriteLine("[Effects]");
+            foreach (Transform t in Tools.Effects)
+                Console.WriteLine("  " + t.name + ": position " + Point3(t.position) + ", rotation " + Point3(t.rotation.eulerAngles) + ", scale " + Point3(t.localScale));
+            foreach (var part in Tools.Effects.GetComponentsInChildren<MeshRenderer>())
+                Console.WriteLine("  " + PathOf(part.transform, Tools.Effects) + " _BurnOut: " + part.material.GetFloat("_BurnOut").ToString("0.##", CultureInfo.InvariantCulture));
+            var glow = Tools.Effects.GetComponentsInChildren<GlowColorAnimation>().Select(g => g.glowMaterial.GetColor("_GlowColorMult")).First();
+            Console.WriteLine("  GlowColorAnimation _GlowColorMult: " + Point3(new Vector3(glow.r, glow.g, glow.b)));
         }
 
         private static string Describe(Ball ball)

@@ -69,7 +69,7 @@ namespace Tests
         }
 
         // The score one destroy step adds, 350 ms after the balls were marked.
-        private int Destroy()
+        internal int Destroy()
         {
             var score = BallContainer.Instanse.PointBar.Score;
             Thread.Sleep(400);
@@ -77,7 +77,7 @@ namespace Tests
             return BallContainer.Instanse.PointBar.Score - score;
         }
 
-        private static bool OnBoard(Ball ball)
+        internal static bool OnBoard(Ball ball)
         {
             return BallCollection.Balls[ball.Id] == ball;
         }

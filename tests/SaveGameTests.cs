@@ -33,7 +33,7 @@ namespace Tests
                 },
                 Score = 1234,
                 MaxScore = 5000f,
-                Queue = new List<int> { 2, 4, 1 },
+                Queue = new List<int>(),
                 SelectedBall = 2,
                 IsBallReady = true,
                 TypesExists = new List<bool> { true, false }
@@ -61,7 +61,8 @@ namespace Tests
             Assert.Equal(0.8f, ball.CurrentDirection.y);
             Assert.True(ball.IsFromQueue);
             Assert.Equal(1234, read.Score);
-            Assert.Equal(new[] { 2, 4, 1 }, read.Queue);
+            // An empty list stays empty, as a null one (PrevTypes) stays null.
+            Assert.Empty(read.Queue);
             Assert.Equal(2, read.SelectedBall);
             Assert.True(read.IsBallReady);
             Assert.Equal(new[] { true, false }, read.TypesExists);

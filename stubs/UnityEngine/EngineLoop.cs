@@ -19,12 +19,15 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            foreach (var behaviour in ActiveBehaviours())
-                if (!behaviour.IsStarted && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
-                {
-                    behaviour.IsStarted = true;
-                    behaviour.SendMessageToSelf("Start");
-                }
+            // A script that a Start activates gets its Start in the same frame, before any Update.
+            List<MonoBehaviour> starting;
+            while ((starting = ActiveBehaviours().Where(b => !b.IsStarted && b.gameObject.activeInHierarchy).ToList()).Count > 0)
+                foreach (var behaviour in starting)
+                    if (!behaviour.IsStarted && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
+                    {
+                        behaviour.IsStarted = true;
+                        behaviour.SendMessageToSelf("Start");
+                    }
             while (_fixedTime + FixedStep <= Time.time)
             {
                 _fixedTime += FixedStep;

@@ -208,6 +208,10 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
 
         public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
+
+        public Color GetColor(string propertyName) { Color color; return _colors.TryGetValue(propertyName, out color) ? color : Color.black; }
+
+        public float GetFloat(string propertyName) { float value; return _floats.TryGetValue(Shader.PropertyToID(propertyName), out value) ? value : 0; }
     }
 
     public static class Shader

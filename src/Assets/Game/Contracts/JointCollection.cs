@@ -521,10 +521,10 @@ namespace Assets.Game.Contracts
             // biggest blast.
             this.RemoveAllJoints(maxSpecState);
             int countDelete = 0;
-            // Glass balls are cleared but not counted in the returned total.
+            // Glass balls (type 9, as all are Dead by now) are cleared but not counted in the total.
             for (int j = 0; j < JointCollection.BallStack.Count; j++)
             {
-                if (JointCollection.BallStack.Index[j].State != BallState.Glass)
+                if (JointCollection.BallStack.Index[j].TypeId != 9)
                 {
                     countDelete++;
                 }

@@ -11,6 +11,9 @@ namespace Assets.Game.Contracts
     {
         public List<byte[]> Rows;
 
+        // Where SaveToResource writes; a path on the makers' Windows machine, set by the host.
+        public static string SchemaFile = "C:\\tmp\\Shema636.bytes";
+
         /// <summary>
         /// Assumes rows of equal length in both levels; only the row count is compared first.
         /// </summary>
@@ -53,7 +56,7 @@ namespace Assets.Game.Contracts
                     }
                 }
             }
-            File.WriteAllBytes("C:\\tmp\\Shema636.bytes", bytes.ToArray());
+            File.WriteAllBytes(SchemaFile, bytes.ToArray());
         }
 
         public static List<LevelContract> ReadFromResources()

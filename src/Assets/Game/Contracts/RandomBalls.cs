@@ -5,8 +5,8 @@ namespace Assets.Game.Contracts
 {
     /// <summary>
     /// Seeded colour generator of one ball stream: the board (Game) or the queue (Queue). Its whole
-    /// state is the seed, the colour count and the number of draws made, so a loaded game replays
-    /// the draws and deals the same colours again.
+    /// state is the seed, the colour count and the number of draws made since that seed, so a
+    /// loaded game replays the draws and deals the same colours again.
     /// </summary>
     public class RandomBalls
     {
@@ -15,7 +15,7 @@ namespace Assets.Game.Contracts
         /// </summary>
         private const int MaxDublicateCount = 2;
 
-        private readonly int _seed;
+        private int _seed;
         private readonly BallState _state;
         private readonly int _typeCount;
         /// <summary>
@@ -23,7 +23,7 @@ namespace Assets.Game.Contracts
         /// draw that uses it, so it is only kept and saved with its owner.
         /// </summary>
         private readonly RandomBalls _gameRandom;
-        private readonly FixedRandom _random;
+        private FixedRandom _random;
         private int _nextCount;
 
         public RandomBalls(int seed, BallState state, int typeCount, RandomBalls gameRandom)
@@ -48,6 +48,8 @@ namespace Assets.Game.Contracts
         {
             _nextCount++;
             var result = _random.NextFromQueue(0, _typeCount, isPressVisible);
+            if (isPressVisible)
+                Reseed();
             if (types == null)
                 return result;
 
@@ -60,6 +62,18 @@ namespace Assets.Game.Contracts
 
             // Every colour touches: the drawn one stays.
             return result;
+        }
+
+        /// <summary>
+        /// A draw while the press is visible takes its colour from the board, which a replay does
+        /// not have, so the stream goes on from a seed drawn here; the draws after it are plain
+        /// and replay the same.
+        /// </summary>
+        private void Reseed()
+        {
+            _seed = _random.NextInt(0, int.MaxValue);
+            _random = new FixedRandom(_seed, MaxDublicateCount);
+            _nextCount = 0;
         }
 
         private static bool IsNeighbourType(int[] types, int index, int typeId)
@@ -86,9 +100,7 @@ namespace Assets.Game.Contracts
         }
 
         /// <summary>
-        /// Rebuilds the generator and replays its NextCount draws. Draws made while the press was
-        /// visible took their colour from the board, which is not saved, so they are replayed as
-        /// plain draws and the sequence after them may differ from the one before saving.
+        /// Rebuilds the generator and replays its NextCount draws, all plain since the last seed.
         /// </summary>
         public static RandomBalls Deserialize(RandomInfo info)
         {

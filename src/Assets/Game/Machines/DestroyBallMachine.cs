@@ -126,7 +126,7 @@ public class DestroyBallMachine: MachineBase
             this.Counter = new DestroyBallCounter();
         }
         this.Counter.OnBallsDestroyed(sourceBall.TypeId, chainCount);
-        if (specState == SpecState.None)
+        if (specState == SpecState.Simple)
         {
             QuestPrefs.GetQuestsState().OnMaxChainChanged(chainCount);
         }

@@ -205,8 +205,8 @@ namespace Assets.Game.UI.Frames
 		}
 
 		/// <summary>
-		/// Returns true even when the saved game has 4 balls or fewer and nothing is loaded; if
-		/// loading throws, the game is ended and false lets a new game start.
+		/// Returns true only when the saved game has more than 4 balls and is loaded; if loading
+		/// throws, the game is ended and false lets a new game start.
 		/// </summary>
 		private bool StartIfHasSavedGame(int levelIndex)
 		{
@@ -218,8 +218,8 @@ namespace Assets.Game.UI.Frames
 					if (savedGame.Balls.Count > 4)
 					{
 						BallContainer.Instanse.Deserialize(savedGame);
+						return true;
 					}
-					return true;
 				}
 				catch (Exception mes)
 				{
