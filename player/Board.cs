@@ -90,9 +90,8 @@ namespace Player
             }
 
             // What stays on the screen moves with the camera: the queue, the launcher and the
-            // triggers (z = 0 in the world).
+            // triggers, at the camera's depth so that a screen point aims them flat.
             var view = Node(gameCamera.transform, "Field", 0, 0).transform;
-            view.localPosition = new Vector3(0, 0, 100);
             Queue(view, gameCamera);
 
             // Balls fall up. One that gets above the top row (through a gap, or a shot that missed)

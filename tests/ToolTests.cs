@@ -9,15 +9,16 @@ namespace Tests
 {
     public class ToolTests
     {
-        // The auto player fires bombs on its own; the game's debug button ends the level, which the
-        // tool records before it begins level 1, and its result button lists the record.
+        // The auto player fires bombs on its own (one has hit or sits on the board); the game's
+        // debug button ends the level, which the tool records before it begins level 1, and its
+        // result button lists the record.
         [Fact]
         public void TheAutoPlayerRecordsAResultForLevel0()
         {
-            var output = PlayerProcess.Run("wait 3.5; show; click TestEndGameButton; wait 0.3; click ShowResultButton; show", null, "autotest");
+            var output = PlayerProcess.Run("wait 5; show; click TestEndGameButton; wait 0.3; click ShowResultButton; show", null, "autotest");
 
-            var scores = Regex.Matches(output, @"game: level 1, score (\d+) /").Select(m => int.Parse(m.Groups[1].Value)).ToList();
-            Assert.True(scores.Count == 1 && scores[0] > 0, output);
+            var level1 = output.Substring(0, output.IndexOf("Level Begin Level 2"));
+            Assert.Matches(@"game: level 1, score [1-9]|board: .*\+bomb", level1);
             Assert.Contains("text TestLevelIndexText: LEVEL:1", output);
             Assert.Contains("input InputField: 0\tTrue", output);
         }

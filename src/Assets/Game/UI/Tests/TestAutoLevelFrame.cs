@@ -142,9 +142,9 @@ namespace Assets.Game.UI.Tests
       }
 
       var ang = Quaternion.AngleAxis(angle, Vector3.forward);
-      // Aim point is five balls from the launcher along the angle, turned into a screen point for
-      // ForceBall; nearer, the camera's depth in the screen point leaves Ball.Force too flat a shot.
-      Vector3 targetPosition = Launcher.GetWorldPosition() + ang * Vector3.right * BallContainer.Instanse.BallSize * 5;
+      // Aim point is 10 units from the launcher along the angle, turned into a screen point for
+      // ForceBall.
+      Vector3 targetPosition = Launcher.GetWorldPosition() + ang * Vector3.right * 10;
       QueueBoard.Instanse.SelectedBall.SetSpecState(SpecState.Bomb);
       QueueBoard.Instanse.SelectedBall.IsForseSpecBall = true;
       QueueBoard.Instanse.ForceBall(Camera.main.WorldToScreenPoint(targetPosition));
