@@ -96,6 +96,21 @@ namespace Tests
             Assert.DoesNotContain(pair.Concat(third), OnBoard);
         }
 
+        // Index 2 makes the quest of the day the Chain one: a chain of plain balls counts for it.
+        [Fact]
+        public void AChainOfPlainBallsCountsForTheChainQuestOfTheDay()
+        {
+            var quest = Assets.Game.Quests.QuestPrefs.GetQuestsState().QuestOfTheDayQuest;
+            quest.Index = 2;
+            quest.IsActive = true;
+            quest.FromObjectives = 0;
+
+            Row(3, 3, 150);
+            Destroy();
+
+            Assert.Equal(3, quest.FromObjectives);
+        }
+
         [Fact]
         public void ChainsScoreByLengthAndComboAndAClosedComboScoresItsLength()
         {
