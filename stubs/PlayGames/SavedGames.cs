@@ -1,6 +1,6 @@
 // Stands in for the saved games of Google Play Games (cloud saves and their picker), as a small
-// working replacement kept on this machine: one file a save, <Folder>/<name>.sav, holding the bytes
-// the game wrote. SavedGames.Folder is settable; by default the folder SavedGames beside the program.
+// working replacement kept on this machine: one file a save, <name>.sav, holding the bytes
+// the game wrote, in the folder SavedGames beside the program.
 //
 // The picker is a dialog that waits for the player. ShowPicker(onPicked) prints the saves in one
 // line, "Play Games: saved games: NAME, NAME (choose new | choose NAME | choose cancel)", and keeps
@@ -10,7 +10,7 @@
 //   cancel  closes it:        onPicked(SavedGamePick.Cancel, null)
 //   NAME    an existing save: onPicked(SavedGamePick.OpenSave, NAME)
 // The dialog is closed before onPicked runs. Choose returns false and changes nothing when no
-// picker is open (IsPickerOpen) or NAME is no save; the player then prints an error.
+// picker is open or NAME is no save; the player then prints an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,12 +31,7 @@ namespace PlayGames
 
         private static Action<SavedGamePick, string> _pending;
 
-        public static string Folder { get; set; } = Path.Combine(AppContext.BaseDirectory, "SavedGames");
-
-        public static bool IsPickerOpen
-        {
-            get { return _pending != null; }
-        }
+        private static readonly string Folder = Path.Combine(AppContext.BaseDirectory, "SavedGames");
 
         /// <summary>
         /// The names of the saves, sorted; none when the folder does not exist.

@@ -55,7 +55,7 @@ namespace UnityEngine
         }
 
         // Every enabled script on an active object, in hierarchy order.
-        public static List<MonoBehaviour> ActiveBehaviours()
+        private static List<MonoBehaviour> ActiveBehaviours()
         {
             return GameObject.Roots.ToList()
                 .SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())

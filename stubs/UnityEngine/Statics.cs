@@ -35,7 +35,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum SystemLanguage
@@ -157,11 +156,6 @@ namespace UnityEngine
             mousePosition = position;
             _held[button] = true;
             _down[button] = true;
-        }
-
-        public static void MoveMouse(Vector3 position)
-        {
-            mousePosition = position;
         }
 
         public static void ReleaseMouse(int button)
