@@ -133,18 +133,24 @@ namespace Tests
             AdHelper.Init();
         }
 
+        // With no bombs the FireButton opens the shop over the frozen game: Back returns to it,
+        // MenuButton leaves it as Escape does, so Play resumes the same board and shoots.
         [Fact]
         public void ShopFromAGameGoesBackToTheGame()
         {
-            Scene();
-            FrameCanvasSystem.Instanse.ShowGameForm();
-            FrameCanvasSystem.Instanse.ShowShopFromGame();
-            Frame();
+            var prefs = PlayerProcess.NewPrefs();
+            System.IO.File.WriteAllText(prefs, "bool IsFirstTutor false\nint FireBombCount 0\n");
+            var shows = PlayerProcess.Run("wait 4; click PlayButton; wait 3; show; click MenuButton; click FireButton; wait 1; click BackButton; wait 1; show; "
+                + "click MenuButton; click FireButton; wait 1; show; click MenuButton; wait 1; show; click PlayButton; wait 2; show; tap 48 560; wait 2; show", prefs)
+                .Split("frames:").Skip(1).ToList();
+            var board = shows[0].Split('\n').Single(l => l.StartsWith("  board:"));
 
-            Press("ShopFrame/BackButton");
-
-            Assert.True(Find("GameFrame").gameObject.activeSelf);
-            Assert.False(Find("ShopFrame").gameObject.activeSelf);
+            Assert.StartsWith(" GameFrame", shows[1]);
+            Assert.StartsWith(" ShopFrame", shows[2]);
+            Assert.StartsWith(" SplashFrame", shows[3]);
+            Assert.Contains(board, shows[4]);
+            Assert.DoesNotContain(board, shows[5]);
+            Assert.Contains("board: 27 balls", shows[5]);
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace Tests
             var prefs = PlayerProcess.NewPrefs();
             File.WriteAllText(prefs, "int CurrentHearts 2\nint QuestsPoints 1500\nint ShowedQuestsPoints 1500\n");
             var saved = PlayerProcess.Run("wait 4; click CloudButton; choose new", prefs);
-            var name = Regex.Match(saved, @"Play Games: saved (\d+_\d+)").Groups[1].Value;
+            var name = Regex.Match(saved, @"Play Games: saved (\d+_\d+_\d+)").Groups[1].Value;
             try
             {
                 var output = PlayerProcess.Run("wait 4; click CloudButton; choose " + name + "; wait 0.2; show; click QuestButton; wait 0.5; show");

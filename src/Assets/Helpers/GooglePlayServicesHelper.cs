@@ -41,7 +41,7 @@ namespace Assets.Helpers
             {
                 case SavedGamePick.NewSave:
                     // Named by the moment it is made, so a new save never replaces an older one.
-                    SavedGames.Write(DateTime.Now.ToString("yyyyMMdd_HHmmss"), SerializeHelper.Serialize(CloudInfo.CreateCloudInfo()));
+                    SavedGames.Write(DateTime.Now.ToString("yyyyMMdd_HHmmss_fff"), SerializeHelper.Serialize(CloudInfo.CreateCloudInfo()));
                     break;
                 case SavedGamePick.OpenSave:
                     CloudInfo.ApplyCloudInfo(SerializeHelper.DeSerializeOne<CloudInfo>(SavedGames.Read(name)));

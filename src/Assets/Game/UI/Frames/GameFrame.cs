@@ -65,12 +65,20 @@ namespace Assets.Game.UI.Frames
 			// so the level can be resumed from the levels screen.
 			if (Input.GetKey(KeyCode.Escape) && !BallContainer.Instanse.IsCameraPositionChange())
 			{
-				GamePrefs.SaveGame(BallContainer.Instanse.Serialize());
-				BallContainer.Instanse.OnGameEnd();
-				BallContainer.Instanse.IsGameBegin = false;
-
-				FrameCanvasSystem.Instanse.ShowSplash();
+				LeaveGame();
 			}
+		}
+
+		/// <summary>
+		/// Leaves the game for the menu: it is saved and ended, so Play resumes it.
+		/// </summary>
+		public void LeaveGame()
+		{
+			GamePrefs.SaveGame(BallContainer.Instanse.Serialize());
+			BallContainer.Instanse.OnGameEnd();
+			BallContainer.Instanse.IsGameBegin = false;
+
+			FrameCanvasSystem.Instanse.ShowSplash();
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Assets.Game.Contracts;
 using Assets.Game.Contracts.Serialize;
 using Assets.Game.Helpers;
 using Assets.Game.Machines;
@@ -75,7 +76,14 @@ namespace Assets.Game.UI.Frames
             switch (button.Name)
             {
                 case "MenuButton":
-                    FrameCanvasSystem.Instanse.ShowSplash();
+                    // Opened from a game (its board frozen): the game is left as Escape leaves it.
+                    if (BallCollection.IsFreeze)
+                    {
+                        BallCollection.SetFreeze(false);
+                        GameFrame.Instanse.LeaveGame();
+                    }
+                    else
+                        FrameCanvasSystem.Instanse.ShowSplash();
                     break;
             }
         }
