@@ -97,7 +97,7 @@ namespace Tests
         [Fact]
         public void EveryLanguageFileHoldsEveryKeyTheCodeAsksFor()
         {
-            ObscuredPrefs.FilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var keys = Keys
                 .Concat(Enum.GetNames(typeof(WinType)).Where(n => n.StartsWith("C_")))
                 .Concat(Enum.GetNames(typeof(PurchaseType)).Where(n => n.StartsWith("bombpack")).Select(n => "iap_" + n))

@@ -11,11 +11,6 @@ namespace Tests
 {
     public class QuestTests
     {
-        private static void FreshPrefs()
-        {
-            ObscuredPrefs.FilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        }
-
         [Fact]
         public void BombUsedInAWonLevelShowsOnItsQuestAndCompletingItGivesABombPack()
         {
@@ -64,7 +59,7 @@ namespace Tests
         [Fact]
         public void GetQuestsPutsCompletedOnesFirstAndLeavesOutInactiveOnes()
         {
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var state = QuestsState.Load();
 
             state.BombUsedQuest.SetFromObjectives(1);
@@ -78,7 +73,7 @@ namespace Tests
         [Fact]
         public void QuestsComeBackAfterTheirCooldownAndRateUsOnlyTwice()
         {
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var levels = GamePrefs.GetLevels();
             // A played level short of three stars, for the three-star quest.
             levels[0] = 2;
@@ -108,7 +103,7 @@ namespace Tests
         [Fact]
         public void GiftStreakCountsUpToDayTwoAndGoesBackToZeroAfterTwoDays()
         {
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             ObscuredPrefs.SetLong("GiftTime", DateTime.Now.AddHours(-25).Ticks);
             ObscuredPrefs.SetInt("GiftDay", 1);
             Assert.False(QuestPrefs.IsGiftNotReady());

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Assets.Game.Contracts.Serialize;
 using Assets.Game.Enums;
 using Assets.Game.Tools;
@@ -14,7 +13,7 @@ namespace Tests
         [Fact]
         public void SavedGameReadsBackWhatWasWritten()
         {
-            ObscuredPrefs.FilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var info = new SaveGameInfo
             {
                 LevelIndex = 12,

@@ -14,11 +14,6 @@ namespace Tests
 {
     public class ServiceTests
     {
-        private static void FreshPrefs()
-        {
-            ObscuredPrefs.FilePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        }
-
         [Fact]
         public void CloudSaveOfOnePrefsFileIsRestoredIntoAFreshOne()
         {
@@ -67,7 +62,7 @@ namespace Tests
         [Fact]
         public void InterstitialWaits180SecondsIsReloadedAfter120AndNeverAfterDisableAds()
         {
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var console = Console.Out;
             var printed = new StringWriter();
             Console.SetOut(printed);
@@ -96,7 +91,7 @@ namespace Tests
         [Fact]
         public void CloudInfoCarriesTheProgressIntoAnotherPrefsFile()
         {
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             var levels = GamePrefs.GetLevels();
             levels[0] = 3;
             levels[1] = 2;
@@ -113,7 +108,7 @@ namespace Tests
             var giftTime = QuestPrefs.GetLastGiftTime();
             var data = SerializeHelper.Serialize(CloudInfo.CreateCloudInfo());
 
-            FreshPrefs();
+            ObscuredPrefs.FilePath = PlayerProcess.NewPrefs();
             CloudInfo.ApplyCloudInfo(SerializeHelper.DeSerializeOne<CloudInfo>(data));
             ObscuredPrefs.FilePath = ObscuredPrefs.FilePath;
 
