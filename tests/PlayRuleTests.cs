@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Assets.Game.Contracts;
 using Assets.Game.Enums;
+using Assets.Game.Enviroments;
 using Assets.Game.Machines;
 using Assets.Game.Queue;
 using Assets.Game.Tools;
@@ -52,7 +53,7 @@ namespace Tests
 
         // Plain balls of a colour side by side in a row from a column, y above the launcher, held
         // still; they meet in one physics step.
-        private static List<Ball> Row(int typeId, int count, float y, int column = 0)
+        private static List<Ball> Row(int typeId, int count, float y, float column = 0)
         {
             var container = BallContainer.Instanse;
             var balls = new List<Ball>();
@@ -146,6 +147,38 @@ namespace Tests
             }
 
             Assert.Equal(new[] { queue.ForceMax, 2 * queue.ForceMax }, rowShots);
+        }
+
+        // A ball at the loss line ends the game when its mass holds 15 links or more: the walk
+        // counts every neighbour of every ball once.
+        [Fact]
+        public void TheLossLineCountsTheLinksOfTheWholeMass()
+        {
+            // Rows of 7 and 6 balls, the upper one in the gaps, no three of a colour together.
+            var balls = Enumerable.Range(-1, 7).Select(c => Row(c & 1, 1, 150, c)[0]).ToList();
+            for (var c = -1; c < 5; c++)
+                balls.Add(Row(2 + (c & 1), 1, 150 + 55.43f, c + 0.5f)[0]);
+
+            var count = balls[0].Joints.GetAllJointCount(new List<JointCollection> { balls[0].Joints }, 15);
+            Assert.Equal(2 * (6 + 5 + 12), balls.Sum(b => b.Joints.JointCount));
+            Assert.Equal(2 * (6 + 5 + 12), count);
+        }
+
+        // Every chain shakes the camera; a shake that starts during another still ends at rest.
+        [Fact]
+        public void ACameraShakenAgainWhileShakingComesBackToRest()
+        {
+            var camera = CameraShake.CameraShaker.transform;
+            var rest = camera.localPosition;
+            Modifier.Instanse.SetCombo(1);
+            EngineLoop.Frame(0.25f);
+            Assert.NotEqual(rest.x, camera.localPosition.x);
+            Modifier.Instanse.SetCombo(2);
+            for (var i = 0; i < 3; i++)
+                EngineLoop.Frame(0.25f);
+
+            Assert.False(CameraShake.CameraShaker.IsShake);
+            Assert.Equal(rest.x, camera.localPosition.x);
         }
 
         [Fact]

@@ -143,6 +143,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AChainOfFiveGrantsAnElectro()
+        {
+            for (var x = -128; x <= 128; x += 64)
+                Place(0, x, 0);
+            Physics2D.Simulate(EngineLoop.FixedStep);
+            _level.Destroy();
+
+            Assert.Equal(0, Count(SpecState.Bomb));
+            Assert.Equal(1, Count(SpecState.Electro));
+        }
+
+        [Fact]
         public void AChainOfFourAndCombosGrantBombsAnElectroAndTheBoomButton()
         {
             Place(0, -64, 0);

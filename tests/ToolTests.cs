@@ -32,15 +32,17 @@ namespace Tests
             Assert.Contains("game: level 3,", output);
         }
 
-        // A glass ball placed below schema 0's three rows is saved as a row of its own, first, in
-        // the middle column; the schema file reads back through the game's reader.
+        // A right click off the balls removes none. Glass balls placed below schema 0's three rows,
+        // in the middle and at the left edge, are saved as a row of their own, first, in the middle
+        // and first columns; the schema file reads back through the game's reader.
         [Fact]
         public void TheEditorSavesAPlacedBallIntoTheSchema()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            var output = PlayerProcess.Run("wait 0.5; tap 240 300 0; click SaveButton; show", Path.Combine(folder, "prefs.txt"), "editor");
+            var output = PlayerProcess.Run("wait 0.5; tap 240 600 1; tap 240 300 0; tap 0 300 0; click SaveButton; show", Path.Combine(folder, "prefs.txt"), "editor");
 
-            Assert.Contains("1 glass glass", output);
+            Assert.Contains("board: 22 balls:", output);
+            Assert.Contains("2 glass glass", output);
             var levels = Path.Combine(folder, "Levels");
             Directory.CreateDirectory(levels);
             File.Copy(Path.Combine(folder, "Shema636.bytes"), Path.Combine(levels, "Shema599.bytes"));
@@ -50,7 +52,7 @@ namespace Tests
                 Resources.Folder = folder;
                 var schema = LevelContract.ReadFromResources()[0];
                 Assert.Equal(4, schema.Rows.Count);
-                Assert.Equal(new byte[] { 0, 0, 0, 2, 0, 0, 0 }, schema.Rows[0]);
+                Assert.Equal(new byte[] { 2, 0, 0, 2, 0, 0, 0 }, schema.Rows[0]);
             }
             finally
             {

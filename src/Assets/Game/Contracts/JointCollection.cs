@@ -50,6 +50,7 @@ namespace Assets.Game.Contracts
                 this._joints[i] = -1;
                 this._springJoints[i].enabled = false;
             }
+            this.JointCount = 0;
         }
 
         /// <summary>
@@ -73,14 +74,14 @@ namespace Assets.Game.Contracts
 
                 int ballId = this._joints[i];
                 Ball targetBall = BallCollection.Balls[ballId];
-                // Only this collection is checked against parents, so a neighbour is still visited
-                // once even if it was reached through another path.
-                if (targetBall == null || parents.Contains(this))
+                // Each neighbour is marked in parents before the walk goes on from it, so it is
+                // visited once even if it is reached through another path.
+                if (targetBall == null || parents.Contains(targetBall.Joints))
                 {
                     continue;
                 }
 
-                parents.Add(this);
+                parents.Add(targetBall.Joints);
                 count += targetBall.Joints.GetAllJointCount(parents, maxCount);
             }
 
@@ -110,7 +111,7 @@ namespace Assets.Game.Contracts
                     continue;
                 }
 
-                if (i > 0)
+                if (res.Length > 0)
                 {
                     res += ", ";
                 }

@@ -37,7 +37,7 @@ namespace Assets.Game.Enums
                     {
                         case "hin":
                             return LanguageCode.hi;
-                        case "mys":
+                        case "msa":
                             return LanguageCode.ms;
                         default:
                             return LanguageCode.en;

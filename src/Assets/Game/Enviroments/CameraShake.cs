@@ -60,8 +60,9 @@ namespace Assets.Game.Enviroments
         {
             elapsed = 0.0f;
 
-            // A shake started during another shake takes the shifted position as its base.
-            originalCamPos = _tr.localPosition;
+            // A shake started during another shake keeps the first one's base.
+            if (!IsShake)
+                originalCamPos = _tr.localPosition;
 
             if (comboCount < 3)
             {

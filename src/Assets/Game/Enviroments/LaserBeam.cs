@@ -138,6 +138,7 @@ public class LaserBeam : MonoBehaviour
         RaycastHit2D minHit;
         if (!Hit(posFrom, direction, out minHit))
         {
+            this._lines[index].gameObject.SetActive(false);
             return false;
         }
 
@@ -178,8 +179,8 @@ public class LaserBeam : MonoBehaviour
         this._lines[index].SetPosition(1, posTo);
         this._lines[index].transform.position = posTo;
 
-        // True means a wall was hit and the beam bounces; hitting anything on BeamCollision ends
-        // the trace.
+        // True means a wall (on BeamCollision) was hit and the beam bounces; a ball's collider (on
+        // WallCollision) ends the trace.
         return minHit.collider.gameObject.layer == (int)LayerType.BeamCollision;
     }
 

@@ -217,7 +217,7 @@ namespace Assets.Game.Helpers
                     continue;
 
                 current.Play();
-                break;
+                return;
             }
 
             for (int i = 0; i < start; i++)

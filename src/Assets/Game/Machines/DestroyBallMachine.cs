@@ -169,11 +169,11 @@ public class DestroyBallMachine: MachineBase
 
         if (specState == SpecState.Simple)
         {
-            if (chainCount > 3)
+            if (chainCount == 4)
             {
                 this.AppendRandomBall(SpecState.Bomb);
             }
-            else if (chainCount > 4)
+            else if (chainCount == 5)
             {
                 this.AppendRandomBall(SpecState.Electro);
             }

@@ -13,8 +13,8 @@ namespace Assets.Game.Serialization
             where T : ISerialize
         {
             PropertyWriter writer = new PropertyWriter();
-            // A single value is written as a one-element record with a presence flag. This differs
-            // from the list layout that DeSerialize reads.
+            // A single value is written with a four-byte presence flag of 1, which DeSerialize reads
+            // as a list of one.
             writer.Write(0, value);
             return writer.ToArray();
         }

@@ -137,6 +137,7 @@ namespace Assets.Game.Quests.Controls
             {
                 // With no open quests, the timer counts down to the earliest next-quest time among
                 // all quests; when it runs out, Update calls RefreshQuests again.
+                _rect.sizeDelta = new Vector2(_rect.sizeDelta.x, 558);
                 _timeToNextQuest = DateTime.MaxValue;
                 List<QuestBase> questsArray = QuestPrefs.GetQuestsState().GetQuestsArray();
                 foreach (QuestBase questBase in questsArray)

@@ -134,8 +134,8 @@ namespace Assets.Game.UI.Animations
         {
             if (_isBeginGameAnimation)
                 return;
-            // Toggles relative to the last finished state; if none has finished, InvertState gives
-            // None and nothing animates.
+            // Toggles relative to the last finished state; GameFrame's OnEnable always ends a Close
+            // or an Open first, so there is one.
             BeginAnimation(InvertState(_prevState));
         }
 

@@ -25,7 +25,7 @@ namespace Assets.Game.UI.Controls
 
             // The game ends only when a non-queue ball connected to at least 15 joints reaches
             // this trigger.
-            if (ball.IsFromQueue || ball.Joints.GetAllJointCount(new List<JointCollection>(), 15) < 15)
+            if (ball.IsFromQueue || ball.Joints.GetAllJointCount(new List<JointCollection> { ball.Joints }, 15) < 15)
 		        return;
 
 		    bool isWin = BallCollection.IsGameEmpty(BallCollection.GetGameTypes());

@@ -37,7 +37,7 @@ namespace Assets.Game.UI.Tests
 
 
         Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(0, 0, -100);
-        RaycastHit2D[] hits = Physics2D.RaycastAll(Vector2.zero, mousePosition, 1000);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(mousePosition, Vector2.zero, 1000);
         if (hits.Length > 0)
         {
           List<Ball> balls = new List<Ball>();
@@ -216,8 +216,8 @@ namespace Assets.Game.UI.Tests
         byte[] row = new byte[7];
         foreach (Vector3 vector3 in vector3s)
         {
-          // Each column must fall within 0..6 to fit the 7-byte row.
-          row[(int)vector3.x] = (byte)vector3.z;
+          // A ball beyond the side columns goes into the nearest of the seven.
+          row[(int)Mathf.Clamp(vector3.x, 0, 6)] = (byte)vector3.z;
         }
         rows.Add(row);
       }
