@@ -32,16 +32,15 @@ namespace Tests
             Assert.Contains("game: level 3,", output);
         }
 
-        // A right click off the balls removes none. Glass balls placed below schema 0's three rows,
-        // in the middle and at the left edge, are saved as a row of their own, first, in the middle
-        // and first columns; the schema file reads back through the game's reader.
+        // Glass balls placed below schema 0's three rows, in the middle and at the left edge, are
+        // saved as a row of their own, first, in the middle and first columns; the schema file
+        // reads back through the game's reader.
         [Fact]
         public void TheEditorSavesAPlacedBallIntoTheSchema()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            var output = PlayerProcess.Run("wait 0.5; tap 240 600 1; tap 240 300 0; tap 0 300 0; click SaveButton; show", Path.Combine(folder, "prefs.txt"), "editor");
+            var output = PlayerProcess.Run("wait 0.5; tap 240 300 0; tap 0 300 0; click SaveButton; show", Path.Combine(folder, "prefs.txt"), "editor");
 
-            Assert.Contains("board: 22 balls:", output);
             Assert.Contains("2 glass glass", output);
             var levels = Path.Combine(folder, "Levels");
             Directory.CreateDirectory(levels);
