@@ -159,9 +159,10 @@ namespace Tests
             for (var c = -1; c < 5; c++)
                 balls.Add(Row(2 + (c & 1), 1, 150 + 55.43f, c + 0.5f)[0]);
 
-            var count = balls[0].Joints.GetAllJointCount(new List<JointCollection> { balls[0].Joints }, 15);
-            Assert.Equal(2 * (6 + 5 + 12), balls.Sum(b => b.Joints.JointCount));
-            Assert.Equal(2 * (6 + 5 + 12), count);
+            // 6 and 5 links within the rows, 12 between them, each counted at both ends.
+            var links = balls.Sum(b => b.Joints.JointCount);
+            Assert.Equal(2 * (6 + 5 + 12), links);
+            Assert.Equal(links, balls[0].Joints.GetAllJointCount(new List<JointCollection> { balls[0].Joints }, 15));
         }
 
         // Every chain shakes the camera; a shake that starts during another still ends at rest.

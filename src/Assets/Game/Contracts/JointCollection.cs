@@ -54,8 +54,8 @@ namespace Assets.Game.Contracts
         }
 
         /// <summary>
-        /// Counts links reachable through neighbours; the parents list doubles as a visited set and
-        /// stops the walk once it holds maxCount entries.
+        /// Counts links reachable through neighbours; the parents list doubles as a visited set, which
+        /// the caller starts with this collection, and stops the walk once it holds maxCount entries.
         /// </summary>
         public int GetAllJointCount(List<JointCollection> parents, int maxCount)
         {

@@ -62,7 +62,9 @@ namespace Assets.Game.Enviroments
 
             // A shake started during another shake keeps the first one's base.
             if (!IsShake)
+            {
                 originalCamPos = _tr.localPosition;
+            }
 
             if (comboCount < 3)
             {
