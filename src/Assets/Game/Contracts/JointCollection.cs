@@ -105,8 +105,8 @@ namespace Assets.Game.Contracts
             string res = String.Empty;
             for (int i = 0; i < _joints.Length; i++)
             {
-                int j = this._joints[i];
-                if (j == -1)
+                int ballId = this._joints[i];
+                if (ballId == -1)
                 {
                     continue;
                 }
@@ -115,11 +115,7 @@ namespace Assets.Game.Contracts
                 {
                     res += ", ";
                 }
-                int ballId = this._joints[i];
-                if (ballId != -1)
-                {
-                    res += ballId.ToString();
-                }
+                res += ballId.ToString();
             }
             return res;
         }
@@ -157,15 +153,15 @@ namespace Assets.Game.Contracts
                 ball.UpdatedTime = now;
                 for (int j = 0; j < JointCollection.MaxJointsCount; j++)
                 {
-                    int num2 = ball.Joints._joints[j];
-                    if (num2 == -1)
+                    int ballId = ball.Joints._joints[j];
+                    if (ballId == -1)
                     {
                         continue;
                     }
-                    Ball targetBall = BallCollection.Balls[num2];
+                    Ball targetBall = BallCollection.Balls[ballId];
                     if (targetBall == null)
                     {
-                        Debug.Log("not found " + num2);
+                        Debug.Log("not found " + ballId);
                     }
                     else if (targetBall.TypeId == typeId && targetBall.IsSimpleBall() && !targetBall.IsKinematic && JointCollection.Identies.TryAppend(targetBall.Id))
                     {
@@ -188,23 +184,23 @@ namespace Assets.Game.Contracts
             float maxDistance = this._sourceBall.BallSize * 1.5f;
             for (int i = 0; i < JointCollection.MaxJointsCount; i++)
             {
-                int num2 = this._joints[i];
-                if (num2 == -1)
+                int ballId = this._joints[i];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall == null)
                 {
-                    RemoveJoint(num2);
-                    Debug.Log("not found " + num2);
+                    RemoveJoint(ballId);
+                    Debug.Log("not found " + ballId);
                 }
                 else
                 {
                     Vector3 targetPos = targetBall.GetWorldPosition();
                     if (Vector2.Distance(targetPos, sourceWorldPosition) > maxDistance)
                     {
-                        RemoveJoint(num2);
+                        RemoveJoint(ballId);
                     }
                 }
             }
@@ -226,22 +222,22 @@ namespace Assets.Game.Contracts
         {
             // Asking for the first -1 slot finds a free one; with all six used the link is
             // refused.
-            int num = this.GetFirstPosition(-1);
-            if (num == -1)
+            int position = this.GetFirstPosition(-1);
+            if (position == -1)
             {
                 return false;
             }
             if (appendBallJoint)
             {
-                SpringJoint2D createJoin = this._springJoints[num];
+                SpringJoint2D createJoin = this._springJoints[position];
                 createJoin.connectedBody = ballRb;
                 createJoin.collideConnected = false;
                 createJoin.dampingRatio = 1f;
                 createJoin.frequency = 16f;
-                createJoin.distance = (float)ball.BallSize;
+                createJoin.distance = ball.BallSize;
                 createJoin.enabled = true;
             }
-            this._joints[num] = ball.Id;
+            this._joints[position] = ball.Id;
             // JointCount is kept by hand and must match the number of non -1 slots; AppendJoint
             // and RemoveJoint are the only places that change it one at a time.
             this.JointCount++;
@@ -292,12 +288,12 @@ namespace Assets.Game.Contracts
         {
             for (int i = 0; i < this._joints.Length; i++)
             {
-                int num2 = this._joints[i];
-                if (num2 == -1)
+                int ballId = this._joints[i];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null)
                 {
                     if (sourceState == SpecState.Simple || sourceState == SpecState.Bomb || sourceState == SpecState.SpecBomb)
@@ -306,8 +302,8 @@ namespace Assets.Game.Contracts
                         {
                             // Pushes non-glass neighbours away from the dying ball before the link
                             // is removed on their side.
-                            Vector3 vector2 = (targetBall._tr.position - this._sourceBall._tr.position).normalized * 120f;
-                            targetBall._rb.AddForce(vector2, ForceMode2D.Impulse);
+                            Vector3 force = (targetBall._tr.position - this._sourceBall._tr.position).normalized * 120f;
+                            targetBall._rb.AddForce(force, ForceMode2D.Impulse);
                         }
                     }
                     // The link is removed on the neighbour's side too, so both ends stay in step.
@@ -337,12 +333,12 @@ namespace Assets.Game.Contracts
 
             for (int p = 0; p < this._joints.Length; p++)
             {
-                int num2 = this._joints[p];
-                if (num2 == -1)
+                int ballId = this._joints[p];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null && !targetBall.IsKinematic && targetBall.State == BallState.Dark && !targetBall.IsDeadAsElectro)
                 {
                     stack.Push(targetBall);
@@ -355,12 +351,12 @@ namespace Assets.Game.Contracts
 
             for (int j = 0; j < this._joints.Length; j++)
             {
-                int num2 = this._joints[j];
-                if (num2 == -1)
+                int ballId = this._joints[j];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null && !targetBall.IsKinematic && targetBall.State != BallState.Glass && !targetBall.IsDeadAsElectro)
                 {
                     stack.Push(targetBall);
@@ -379,12 +375,12 @@ namespace Assets.Game.Contracts
         {
             for (int j = 0; j < this._joints.Length; j++)
             {
-                int num2 = this._joints[j];
-                if (num2 == -1)
+                int ballId = this._joints[j];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null && !targetBall.IsKinematic && targetBall.State == BallState.Glass)
                 {
                     if (!stack.Exists(targetBall))
@@ -399,12 +395,12 @@ namespace Assets.Game.Contracts
         {
             for (int j = 0; j < this._joints.Length; j++)
             {
-                int num2 = this._joints[j];
-                if (num2 == -1)
+                int ballId = this._joints[j];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null && !targetBall.IsKinematic)
                 {
                     if (!stack.Exists(targetBall))
@@ -425,12 +421,12 @@ namespace Assets.Game.Contracts
         {
             for (int j = 0; j < this._joints.Length; j++)
             {
-                int num2 = this._joints[j];
-                if (num2 == -1)
+                int ballId = this._joints[j];
+                if (ballId == -1)
                 {
                     continue;
                 }
-                Ball targetBall = BallCollection.Balls[num2];
+                Ball targetBall = BallCollection.Balls[ballId];
                 if (targetBall != null && !targetBall.IsKinematic)
                 {
                     targetBall.Joints.AppendBombToBallStack(JointCollection.BallStack);
@@ -535,13 +531,13 @@ namespace Assets.Game.Contracts
 
         public bool RemoveJoint(int ballId)
         {
-            int num = this.GetFirstPosition(ballId);
-            if (num == -1)
+            int position = this.GetFirstPosition(ballId);
+            if (position == -1)
             {
                 return false;
             }
-            this._joints[num] = -1;
-            this._springJoints[num].enabled = false;
+            this._joints[position] = -1;
+            this._springJoints[position].enabled = false;
             this.JointCount--;
             return true;
         }
