@@ -30,7 +30,7 @@ namespace Assets.Game.Contracts
                 for (int j = 0; j < Template.GetLength(1); j++)
                 {
                     // Only cells equal to 1 count as balls.
-                    if (Template[i, j] == (byte)1)
+                    if (Template[i, j] == 1)
                     {
                         count++;
                     }

@@ -44,13 +44,13 @@ namespace Assets.Game.UI.Frames
             Instanse = this;
             if (_frames == null)
             {
-                FrameBase[] frames = new FrameBase[16];
+                FrameBase[] frames = new FrameBase[(int)FrameTypes.Max];
                 Transform cachedTr = base.gameObject.transform;
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < (int)FrameTypes.Max; i++)
                 {
                     // Each child must be named exactly after its FrameTypes value, or the lookup
                     // fails.
-                    FrameTypes ft = (FrameTypes)(byte)i;
+                    FrameTypes ft = (FrameTypes)i;
                     frames[i] = cachedTr.FindChild(ft.ToString()).GetComponent<FrameBase>();
                 }
                 _frames = frames;
@@ -144,7 +144,7 @@ namespace Assets.Game.UI.Frames
             int activeIndex = -1;
             for (int i = 0; i < _frames.Length; i++)
             {
-                FrameTypes ft = (FrameTypes)(byte)i;
+                FrameTypes ft = (FrameTypes)i;
                 if (_frames[i].gameObject.activeSelf)
                 {
                     _frames[i].gameObject.SetActive(false);
@@ -179,7 +179,7 @@ namespace Assets.Game.UI.Frames
             FrameBase frame = _frames[formIndex];
             frame.gameObject.SetActive(true);
             frame.OnRefresh();
-            OnShowForm((FrameTypes)(byte)formIndex);
+            OnShowForm((FrameTypes)formIndex);
 
             return frame;
         }
@@ -210,7 +210,7 @@ namespace Assets.Game.UI.Frames
                 }
                 if (_prevStack.Count > 0)
                 {
-                    FrameTypes ft = (FrameTypes)(byte)_prevStack.Pop();
+                    FrameTypes ft = (FrameTypes)_prevStack.Pop();
                     this.ShowForm(ft);
                 }
             }

@@ -82,7 +82,7 @@ namespace Assets.Game.UI.Frames
 		/// </summary>
 		public void UnblockLevels()
 		{
-			int selectedLevel = (_currentPage + 1) * 16;
+			int selectedLevel = (_currentPage + 1) * GamePrefs.PageCount;
 			GamePrefs.SelectedLevel = selectedLevel;
 
 			GamePrefs.OnWinGame(GamePrefs.SelectedLevel, 1);

@@ -108,7 +108,7 @@ namespace Assets.Game.UI.Frames
 				_selectedLevelIndex = savedGame.LevelIndex;
 			}
 
-			_pageIndex = _selectedLevelIndex/16;
+			_pageIndex = _selectedLevelIndex/GamePrefs.PageCount;
 			CheckCurrentLevel();
 		}
 
@@ -119,7 +119,7 @@ namespace Assets.Game.UI.Frames
 			for (int i = 0; i < _items.Count; i++)
 			{
 				// Page p shows levels p*16 to p*16+15; _levels must be at least that long.
-				int index = i + _pageIndex*16;
+				int index = i + _pageIndex*GamePrefs.PageCount;
 				LevelControl control = _items[i];
 				byte value = _levels[index];
 				control.SetValue(index, value);
@@ -136,7 +136,7 @@ namespace Assets.Game.UI.Frames
 
 			// The page is locked only if it is at or after the page holding the first unplayed
 			// level and its stars are short.
-			int firstNotPlayedPage = (GamePrefs.GetFirstNotPlayedLevel(_levels) - 1) / 16;
+			int firstNotPlayedPage = (GamePrefs.GetFirstNotPlayedLevel(_levels) - 1) / GamePrefs.PageCount;
 
 			_isBlockedLevel = firstNotPlayedPage <= _pageIndex && needStarsCount > currentStarsCount;
 			if (_isBlockedLevel)
@@ -159,7 +159,7 @@ namespace Assets.Game.UI.Frames
 			}
 
 			// Page labels start at 1, so page 0 shows "1 - 16".
-			PageText.text = string.Format("{0} - {1}", _pageIndex * 16 + 1, (_pageIndex + 1) * 16);
+			PageText.text = string.Format("{0} - {1}", _pageIndex * GamePrefs.PageCount + 1, (_pageIndex + 1) * GamePrefs.PageCount);
 		}
 
 		public override void OnButtonClick(ButtonBehaviour button)
@@ -193,7 +193,7 @@ namespace Assets.Game.UI.Frames
 					// pages further on cannot be browsed.
 					_pageIndex++;
 					_pageIndex = Math.Min(1249, _pageIndex);
-					_pageIndex = Math.Min(_pageIndex, GamePrefs.GetFirstNotPlayedLevel(_levels) / 16 + 1);
+					_pageIndex = Math.Min(_pageIndex, GamePrefs.GetFirstNotPlayedLevel(_levels) / GamePrefs.PageCount + 1);
 					CheckCurrentLevel();
 					break;
 				case "LeftButton":
