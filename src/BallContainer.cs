@@ -415,12 +415,12 @@ public class BallContainer : MonoBehaviour
     {
         var lines = maxLineCount/(float) 2;
 
-        var halfCount = Convert.ToInt32(lines*6);
-        var halfCount1 = Convert.ToInt32(lines*7);
+        var sixBallRowBalls = Convert.ToInt32(lines*6);
+        var sevenBallRowBalls = Convert.ToInt32(lines*7);
 
         var forceMax = Convert.ToInt32(GamePrefs.GetCurrentForceMax(GamePrefs.SelectedLevel)*maxLineCount*0.7f);
 
-        var result = halfCount + halfCount1 + levelBallCount + forceMax;
+        var result = sixBallRowBalls + sevenBallRowBalls + levelBallCount + forceMax;
 
         return result;
     }

@@ -211,13 +211,13 @@ namespace Assets.Game.UI.Tests
       // Rows are ordered by ascending y; only y values holding at least one ball produce a row.
       List<IGrouping<float, Vector3>> listRows = numbers.GroupBy(p => p.y).OrderBy(p => p.Key).ToList();
       Debug.Log(listRows.Count);
-      foreach (IGrouping<float, Vector3> vector3s in listRows)
+      foreach (IGrouping<float, Vector3> rowCells in listRows)
       {
         byte[] row = new byte[7];
-        foreach (Vector3 vector3 in vector3s)
+        foreach (Vector3 cell in rowCells)
         {
           // A ball beyond the side columns goes into the nearest of the seven.
-          row[(int)Mathf.Clamp(vector3.x, 0, 6)] = (byte)vector3.z;
+          row[(int)Mathf.Clamp(cell.x, 0, 6)] = (byte)cell.z;
         }
         rows.Add(row);
       }
