@@ -65,26 +65,26 @@ namespace Assets.Game.Contracts
             TextAsset levelFile = Resources.Load<TextAsset>("Levels/Shema599");
             using (MemoryStream mem = new MemoryStream(levelFile.bytes))
             {
-                int row = 0;
+                int maxRowCount = 0;
                 // Every row is read as exactly seven bytes, so saved rows must be seven long;
                 // ReadByte returns -1 past the end, which casts to 255.
                 while (mem.Position < mem.Length)
                 {
                     int rowCount = mem.ReadByte();
                     // The largest row count is tracked but never returned.
-                    if (rowCount > row)
+                    if (rowCount > maxRowCount)
                     {
-                        row = rowCount;
+                        maxRowCount = rowCount;
                     }
                     List<byte[]> bytes = new List<byte[]>();
                     for (int i = 0; i < rowCount; i++)
                     {
-                        byte[] row2 = new byte[7];
+                        byte[] rowBytes = new byte[7];
                         for (int j = 0; j < 7; j++)
                         {
-                            row2[j] = (byte)mem.ReadByte();
+                            rowBytes[j] = (byte)mem.ReadByte();
                         }
-                        bytes.Add(row2);
+                        bytes.Add(rowBytes);
                     }
                     rows.Add(new LevelContract
                     {
